@@ -6,7 +6,7 @@ using System.Configuration;
 using System.Data;
 using QUATEVIA.API.PP.COMMUN.MAGIC;
 
-using Quatevia.PIVOINE.DOMAINE;
+using Quatevia.PIVOINE.Domaine;
 using Quatevia.Pivoine.DAL;
 using Quatevia.PIVOINE.COMMON;
 

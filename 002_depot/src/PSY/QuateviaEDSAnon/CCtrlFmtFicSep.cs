@@ -219,7 +219,7 @@ namespace Quatevia.PIVOINE.SERVICE
                                         sNumErr = "5.0";
                                         break;
                                     }
-                                    IsEnrCtl = Utils.CtlDatePsy(sSousChaine);
+                                    IsEnrCtl = cf.CtlDatePsy(sSousChaine);
                                     if (IsEnrCtl)
                                     {
                                         DateNaissance = new DateTime(Convert.ToInt32(sSousChaine.Substring(4, 4))
@@ -676,7 +676,7 @@ namespace Quatevia.PIVOINE.SERVICE
                             indexDebSousChaine += champ.Taille;
 
 
-                            AjouterErreur(ref swErr, sEnrFic, I_VAR.ToString(), msgerr);
+                            AjouterErreur(ref swErr, sEnrFic, sNumErr, msgerr);
                             AjouterEnregistrementSortie(ref sEnrSortie, ResFmt);
                             I_VAR+=1;
                         }
@@ -764,7 +764,7 @@ namespace Quatevia.PIVOINE.SERVICE
                                         sNumErr = "5.0";
                                         break;
                                     }
-                                    IsEnrCtl = Utils.CtlDatePsy(sSousChaine);
+                                    IsEnrCtl = cf.CtlDatePsy(sSousChaine);
                                     sNumErr = "5.1";
 
                                     if (!IsEnrCtl) msgerr = "\"" + sSousChaine + "\" incorrect";
@@ -1014,7 +1014,7 @@ namespace Quatevia.PIVOINE.SERVICE
 
 
 
-                            AjouterErreur(ref swErr, sEnrFic, I_VAR.ToString(), msgerr);
+                            AjouterErreur(ref swErr, sEnrFic, sNumErr, msgerr);
                             AjouterEnregistrementSortie(ref sEnrSortie, ResFmt);
                             I_VAR += 1;
                         }

@@ -2,17 +2,12 @@ using System;
 using System.IO;
 
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 using System.Configuration;
 using System.Collections.Generic;
 using System.Text;
 using Quatevia.PIVOINE.COMMON;
-using Util.iTextSharp.text;
-using Util.iTextSharp.text.pdf;
-using InfoUser;
-using QUATEVIA.API.PP.UTILS.FILE;
-using QUATEVIA.PIVOINE.API.Log;
 using System.Data;
 using Quatevia.PIVOINE.Domaine;
 using Quatevia.Pivoine.DAL;

@@ -1,0 +1,16 @@
+using System.Text;
+using UtilPOP;
+
+namespace Quatevia.PIVOINE.SERVICE
+{
+    /// <summary>
+    /// Codage à sens unique de l'IPP (32 caractères)
+    /// </summary>
+    public class CryptIPP
+    {
+        public string GetIPPCrypt(string ipp)
+        {
+            return ControlIntegrite.CalculHashBuf(Encoding.Default.GetBytes(ipp));
+        }
+    }
+}
