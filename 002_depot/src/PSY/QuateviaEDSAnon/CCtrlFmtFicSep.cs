@@ -623,6 +623,7 @@ namespace Quatevia.PIVOINE.SERVICE
                             indexDebSousChaine += champ.Taille;
                             //Debut alimentation enregistrement erreur
 
+                            if (!IsEnrCtl && msgerr == string.Empty) msgerr = sNumErr;
                             AjouterErreur(ref swErr, sEnrFic, sNumErr, msgerr);
 
                             AjouterEnregistrementSortie(ref sEnrSortie, ResFmt);
@@ -961,6 +962,7 @@ namespace Quatevia.PIVOINE.SERVICE
                             indexDebSousChaine += champ.Taille;
                             //Debut alimentation enregistrement erreur
 
+                            if (!IsEnrCtl && msgerr == string.Empty) msgerr = sNumErr;
                             AjouterErreur(ref swErr, sEnrFic, sNumErr, msgerr);
                             AjouterEnregistrementSortie(ref sEnrSortie, ResFmt);
                         }
