@@ -6,6 +6,7 @@ using Xunit;
 using Quatevia.PIVOINE.COMMON;
 using Quatevia.PIVOINE.SERVICE;
 using Quatevia.Pmsi.Pivoine.Metier;
+using Quatevia.Pmsi.Pivoine.Metier.Versionnalisation;
 
 // L'état du traitement (Rep, Moteur) est statique, comme dans le programme : un test à la fois.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,6 +36,7 @@ namespace Pivoine.Tests
         {
             string travail = Path.Combine(Path.GetTempPath(), "pivoine-tests", Guid.NewGuid().ToString("N"));
             Rep.Demarrage = Base;
+            Moteur.ChaineSignatureVersion = SignatureApplication.CalcCtlVersion();
             Rep.Travail = travail;
             Rep.Sauvegarde = Path.Combine(travail, "Sauvegarde");
             Utils.RepTrav = travail;

@@ -85,6 +85,8 @@ namespace Quatevia.PIVOINE
         private System.Windows.Forms.FolderBrowserDialog fbdExport;
         private System.Windows.Forms.ToolStripMenuItem paramétrageToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem mniParamRep; private System.Windows.Forms.TextBox txtFINESS;
+        private System.Windows.Forms.ToolStripMenuItem mniExportParam;
+        private System.Windows.Forms.ToolStripMenuItem mniImportParam;
         private System.Windows.Forms.ToolStripMenuItem mniFichierAno;
         private System.Windows.Forms.ToolTip tltaide;
         private System.Windows.Forms.GroupBox groupBox1;
@@ -173,6 +175,8 @@ namespace Quatevia.PIVOINE
             this.mniControleActeCTLA = new System.Windows.Forms.ToolStripMenuItem();
             this.paramétrageToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.mniParamRep = new System.Windows.Forms.ToolStripMenuItem();
+            this.mniExportParam = new System.Windows.Forms.ToolStripMenuItem();
+            this.mniImportParam = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.aProposToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.manuelDutilisationToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -604,7 +608,7 @@ namespace Quatevia.PIVOINE
             // paramétrageToolStripMenuItem
             // 
             this.paramétrageToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.mniParamRep});
+            this.mniParamRep, this.mniExportParam, this.mniImportParam});
             this.paramétrageToolStripMenuItem.Name = "paramétrageToolStripMenuItem";
             this.paramétrageToolStripMenuItem.Size = new System.Drawing.Size(81, 20);
             this.paramétrageToolStripMenuItem.Text = "Paramétrage";
@@ -615,6 +619,14 @@ namespace Quatevia.PIVOINE
             this.mniParamRep.Size = new System.Drawing.Size(147, 22);
             this.mniParamRep.Text = "Paramétrage";
             this.mniParamRep.Click += new System.EventHandler(this.mniParamRep_Click);
+            this.mniExportParam.Name = "mniExportParam";
+            this.mniExportParam.Size = new System.Drawing.Size(199, 22);
+            this.mniExportParam.Text = "Exporter les paramètres";
+            this.mniExportParam.Click += new System.EventHandler(this.mniExportParam_Click);
+            this.mniImportParam.Name = "mniImportParam";
+            this.mniImportParam.Size = new System.Drawing.Size(199, 22);
+            this.mniImportParam.Text = "Importer les paramètres";
+            this.mniImportParam.Click += new System.EventHandler(this.mniImportParam_Click);
             // 
             // toolStripMenuItem1
             // 
@@ -1040,7 +1052,7 @@ namespace Quatevia.PIVOINE
                 int trimestre = 0;
                 this.MAJ_Params();
 
-                Utils.CalcNoTrimestre(ref trimestre, cbxMoisTraitement.SelectedIndex);
+                Utils.CalcNoTrimestre(out trimestre, cbxMoisTraitement.SelectedIndex);
                 Utils.SaveParams(trimestre, Convert.ToInt32(cbxAnneeTraitement.SelectedItem));
                 Utils.SaveParamsRPS(txtFichierRPS.Text);
                 Utils.SaveParamsRPA(txtFichierRPA.Text);
@@ -1447,7 +1459,7 @@ namespace Quatevia.PIVOINE
         {
             if (File.Exists(Rep.Log + fic))
             {
-                System.Diagnostics.Process.Start(Rep.Log + fic);
+                System.Diagnostics.Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + Rep.Log + fic + "\"") : new ProcessStartInfo(Rep.Log + fic));
             }
             else
             {
@@ -1643,7 +1655,7 @@ namespace Quatevia.PIVOINE
             {
                 // On chercher l'indice du mois correspond au trimestre.
                 int trimestre= 0;
-                Utils.CalcNoTrimestre(ref trimestre, cbxMoisTraitement.SelectedIndex);
+                Utils.CalcNoTrimestre(out trimestre, cbxMoisTraitement.SelectedIndex);
                 Utils.SaveParams(trimestre, Convert.ToInt32(cbxAnneeTraitement.SelectedItem));
 
                 this.MAJ_InfoTitre();
