@@ -73,6 +73,31 @@ namespace Pivoine.Tests
         }
 
         [Fact]
+        public void Un_rapport_du_menu_Visualiser_s_ouvre_par_xdg_open()
+        {
+            Contexte.NouveauTravail();
+            string bin = Directory.CreateDirectory(Path.Combine(Rep.Travail, "bin")).FullName;
+            string ouvert = Path.Combine(Rep.Travail, "ouvert.txt");
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + ouvert + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            string chemin = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + chemin);
+            PivoineManager.RapportPreliminaireRPS("rapport");
+
+            using (frmPivoine fenetre = new frmPivoine())
+            {
+                typeof(frmPivoine).GetMethod("mniRapportPreliminaireRPS_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fenetre, new object[] { null, EventArgs.Empty });
+            }
+            for (int i = 0; i < 50 && !File.Exists(ouvert); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Environment.SetEnvironmentVariable("PATH", chemin);
+
+            Assert.Equal(Path.Combine(Rep.Travail, "Log", "RapportPreliminaireRPS.txt"), File.ReadAllText(ouvert).Trim());
+        }
+
+        [Fact]
         public void Un_fichier_au_FINESS_incorrect_est_refuse()
         {
             Contexte.NouveauTravail();
