@@ -25,16 +25,7 @@ namespace Quatevia.PIVOINE.SERVICE
 
         public void ControlRPS()
         {
-            List<Format> colonnes = new List<Format>();
-            colonnes.Add(new Format("NOBS", 8, DbType.Int32));
-            colonnes.Add(new Format("FINESSJUR", 9, DbType.String, true));
-            colonnes.Add(new Format("FINESSGEO", 9, DbType.String, true));
-            colonnes.Add(new Format("NOFORMAT", 3, DbType.String, true));
-            colonnes.Add(new Format("IPP", 20, DbType.String, true));
-            colonnes.Add(new Format("DATNAISS", 8, DbType.DateTime));
-            colonnes.Add(new Format("SEXE", 1, DbType.String, true));
-            colonnes.Add(new Format("CODPOST", 5, DbType.String, true));
-            colonnes.Add(new Format("FORMACT", 2, DbType.String, true));
+            List<Format> colonnes = ColonnesIdentification();
             colonnes.Add(new Format("NOSEJ", 20, DbType.String, true));
             colonnes.Add(new Format("DATENTSEJ", 8, DbType.DateTime));
             colonnes.Add(new Format("MODENT", 1, DbType.String, true));
@@ -63,16 +54,7 @@ namespace Quatevia.PIVOINE.SERVICE
 
         public void ControlRPA()
         {
-            List<Format> colonnes = new List<Format>();
-            colonnes.Add(new Format("NOBS", 8, DbType.Int32));
-            colonnes.Add(new Format("FINESSJUR", 9, DbType.String, true));
-            colonnes.Add(new Format("FINESSGEO", 9, DbType.String, true));
-            colonnes.Add(new Format("NOFORMAT", 3, DbType.String, true));
-            colonnes.Add(new Format("IPP", 20, DbType.String, true));
-            colonnes.Add(new Format("DATNAISS", 8, DbType.DateTime));
-            colonnes.Add(new Format("SEXE", 1, DbType.String, true));
-            colonnes.Add(new Format("CODPOST", 5, DbType.String, true));
-            colonnes.Add(new Format("FORMACT", 2, DbType.String, true));
+            List<Format> colonnes = ColonnesIdentification();
             colonnes.Add(new Format("NOUM", 4, DbType.String, true));
             colonnes.Add(new Format("NOSECTEUR", 5, DbType.String, true));
             colonnes.Add(new Format("MODLEGSOINS", 1, DbType.String, true));
@@ -86,6 +68,24 @@ namespace Quatevia.PIVOINE.SERVICE
             colonnes.Add(new Format("NBDIAG", 1, DbType.Int32));
 
             Controler("rpa", "RAA", 91, 1, Requete.CREATION_TABLE_RPA, Requete.INSERTION_RPA, colonnes);
+        }
+
+        /// <summary>
+        /// Colonnes communes au RPS et au RAA, du numéro de ligne à la forme d'activité
+        /// </summary>
+        private static List<Format> ColonnesIdentification()
+        {
+            List<Format> colonnes = new List<Format>();
+            colonnes.Add(new Format("NOBS", 8, DbType.Int32));
+            colonnes.Add(new Format("FINESSJUR", 9, DbType.String, true));
+            colonnes.Add(new Format("FINESSGEO", 9, DbType.String, true));
+            colonnes.Add(new Format("NOFORMAT", 3, DbType.String, true));
+            colonnes.Add(new Format("IPP", 20, DbType.String, true));
+            colonnes.Add(new Format("DATNAISS", 8, DbType.DateTime));
+            colonnes.Add(new Format("SEXE", 1, DbType.String, true));
+            colonnes.Add(new Format("CODPOST", 5, DbType.String, true));
+            colonnes.Add(new Format("FORMACT", 2, DbType.String, true));
+            return colonnes;
         }
 
         /// <param name="type">rps ou rpa</param>
