@@ -13,18 +13,10 @@ namespace Quatevia.ePOP3
     /// </summary>
     public class Basket
     {
-        private readonly string _name;
         private readonly List<string> _files = new List<string>();
 
         public Basket(string name)
         {
-            _name = name ?? string.Empty;
-        }
-
-        /// <summary>Nom du panier</summary>
-        public string Name
-        {
-            get { return _name; }
         }
 
         /// <summary>Chemins des fichiers du panier, dans l'ordre où ils ont été ajoutés</summary>
