@@ -20,7 +20,7 @@ namespace Quatevia.ePOP3.Interface.Client
             }
             if (configuration == null || string.IsNullOrEmpty(configuration.DossierDepot))
             {
-                throw new Exception("Le dossier de dépôt e-PMSI n'est pas paramétré : renseignez-le dans Paramétrage.");
+                throw new Exception("Le dossier de dépôt e-PMSI n'est pas paramétré : il se saisit dans l'écran de paramétrage ouvert au premier démarrage de PIVOINE, tant que epop.config (à côté de PIVOINE.exe) n'existe pas.");
             }
             foreach (string fichier in basket.Files)
             {

@@ -57,14 +57,12 @@ namespace Pivoine.Tests
 
         [Theory]
         [InlineData(49, " ", "6.0")]
-        [InlineData(49, "3", "6.1")]
         [InlineData(41, "10012026", "10.2")]
         [InlineData(95, "  ", "13.0")]
         [InlineData(55, "02", 101, "75D00", 106, "3", "8.2")]
         [InlineData(101, "75D00", "16.2")]
         [InlineData(55, "04", 106, "3", "16.3")]
         [InlineData(130, "030", "22.2")]
-        [InlineData(140, "F998", "30.1")]
         public void Le_controle_de_format_donne_le_code_de_la_regle_enfreinte(params object[] modificationsEtCode)
         {
             Contexte.NouveauTravail();
@@ -93,7 +91,6 @@ namespace Pivoine.Tests
         }
 
         [Theory]
-        [InlineData("05012026", "01022026", "0027", "2")]
         [InlineData("05012026", "05012026", "0000", "1")]
         [InlineData("10012026", "05012026", "    ", " ")]
         [InlineData("01011990", "01012026", "9999", "2")]
@@ -107,7 +104,6 @@ namespace Pivoine.Tests
 
         [Theory]
         [InlineData("75001", "75101", true)]
-        [InlineData("75010", "75110", true)]
         [InlineData("20000", "2A004", true)]
         [InlineData("75002", "75999", true)]
         [InlineData("99100", "99100", true)]

@@ -77,6 +77,16 @@ namespace Pivoine.Tests
         }
 
         [Fact]
+        public void Sans_aucune_ligne_ANO_HOSP_chainee_chaque_ligne_garde_sa_largeur()
+        {
+            Contexte.NouveauTravail();
+            // le HOSP-PMSI construit à partir des RPS porte les numéros de séjour, l'ANO-HOSP des numéros administratifs
+            Chainer(Path.Combine(Rep.Travail, "absent.txt"), Contexte.Donnee("anohosp.txt"));
+
+            Assert.All(Contexte.Lignes("chainage.ano.txt"), l => Assert.True(l.Length == 219 && l.Substring(18, 6) == "ANO   ", l));
+        }
+
+        [Fact]
         public void Les_doublons_ne_sont_pas_chaines()
         {
             Contexte.NouveauTravail();
@@ -98,7 +108,7 @@ namespace Pivoine.Tests
 
         private static string[] Lignes(string cle)
         {
-            return Contexte.Rapport(cle).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.TrimStart('\uFEFF')).ToArray();
+            return Contexte.Rapport(cle).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).ToArray();
         }
 
         /// <summary>Ligne ANO-HOSP signée : en-tête, signature MAGIC, puis format, codes retour, identifiant anonyme, numéro administratif, variables</summary>

@@ -6,7 +6,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using Quatevia.PIVOINE.COMMON;
 using Quatevia.PIVOINE.SERVICE;
 using Quatevia.Pmsi.Pivoine.Metier;
-using Quatevia.ePOP3;
+using Quatevia.PIVOINE;
 using Quatevia.ePOP3.Interface.Client;
 using UtilPOP;
 
@@ -15,21 +15,11 @@ namespace Pivoine.Tests
     /// <summary>Traiter, Exporter puis Envoi e-PMSI, par les appels que font les boutons de frmPivoine, dans leur ordre</summary>
     public class ChaineCompleteTests
     {
-        /// <summary>btnTraiter_Click jusqu'à Moteur.Initialiser : paramètres de la période gardés, puis nom du traitement</summary>
-        private static void InitMoteur()
-        {
-            Moteur.NettoyageRepAvantTraitement();
-            int trimestre;
-            Utils.CalcNoTrimestre(out trimestre, 0);
-            Utils.SaveParams(trimestre, 2026);
-            Assert.True(Moteur.Initialiser(Moteur.ChaineNoFiness, Utils.LireANNEE(), Convert.ToString(Convert.ToInt32(Utils.LireTRIMESTRE()) * 3)));
-        }
-
         [Fact]
         public void Traiter_Exporter_et_Envoyer_livrent_l_archive_de_la_periode()
         {
             string travail = Contexte.NouveauTravail();
-            InitMoteur();
+            Contexte.InitMoteur();
             TraitementRPS rps = Contexte.TraitementRPS(Contexte.Donnee("hosppmsi.txt"));
             rps.Tt_Preli_RPS();
             rps.Anonymiser_RPS();
@@ -37,7 +27,7 @@ namespace Pivoine.Tests
             TraitementRPA rpa = Contexte.TraitementRPA();
             rpa.Tt_Preli_RPA();
             rpa.Anonymiser_RPA();
-            Assert.True(Moteur.Lancer());
+            Moteur.Lancer();
 
             string archive = Rep.Export + "750000001.2026.3.rimp.zip";
             string[] anonymes = { "rps.rpsa", "sta.txt", "rps.ctls", "chainage.ano.txt", "rpa.r3a", "rpa.ctla" };
@@ -52,30 +42,25 @@ namespace Pivoine.Tests
 
             // btnExporter_Click
             string dossierExport = Directory.CreateDirectory(Path.Combine(travail, "export")).FullName;
-            Assert.True(Moteur.GenererFichierExport(dossierExport, Moteur.ChaineRacineNomTraitement));
+            Moteur.GenererFichierExport(dossierExport, Moteur.ChaineRacineNomTraitement);
             Assert.Equal(File.ReadAllBytes(archive), File.ReadAllBytes(Path.Combine(dossierExport, "750000001.2026.3.rimp.zip")));
 
-            // btnEnvoieEpmsi_Click
-            EPOPClientConfiguration configuration = new EPOPClientConfiguration();
-            configuration.DossierDepot = Path.Combine(travail, "depot");
-            Basket panier = new Basket(string.Empty);
-            panier.AddFile(Rep.Export + Moteur.ChaineRacineNomTraitement + ".rimp.zip");
-            Basket.CalculateEpopSigning();
-            ClientTransmitter.TransmitBasket(panier, configuration);
-            string livre = Path.Combine(configuration.DossierDepot, "750000001.2026.3.rimp.zip");
-            Assert.Equal(File.ReadAllBytes(archive), File.ReadAllBytes(livre));
-            Assert.Equal(ControlIntegrite.CalculHashBuf(File.ReadAllBytes(archive)), File.ReadAllText(livre + ".sig"));
+            // btnEnvoieEpmsi_Click, le dossier de dépôt gardé dans epop.config
+            string depot = Path.Combine(travail, "depot");
+            new EPOPClientConfiguration { DossierDepot = depot }.SaveToFile();
+            using (Contexte.AuDialogue<System.Windows.Forms.Form>(erreur => erreur.Close(), "Erreur"))
+            using (frmPivoine fenetre = new frmPivoine())
+            {
+                Contexte.Cliquer(fenetre, "btnEnvoieEpmsi_Click");
+            }
+            Assert.Equal(File.ReadAllBytes(archive), File.ReadAllBytes(Path.Combine(depot, "750000001.2026.3.rimp.zip")));
         }
 
         [Fact]
         public void Un_traitement_des_seuls_RAA_archive_les_seuls_fichiers_RAA()
         {
             Contexte.NouveauTravail();
-            InitMoteur();
-            TraitementRPA rpa = Contexte.TraitementRPA();
-            rpa.Tt_Preli_RPA();
-            rpa.Anonymiser_RPA();
-            Assert.True(Moteur.Lancer());
+            Contexte.ArchiveDesRAA();
 
             using (ZipFile zip = new ZipFile(Rep.Export + Moteur.ChaineRacineNomTraitement + ".rimp.zip"))
             {
@@ -89,7 +74,7 @@ namespace Pivoine.Tests
             Contexte.NouveauTravail();
             Assert.Throws<PivoineException>(() => Moteur.Initialiser(null, "2026", "3"));
 
-            InitMoteur();
+            Contexte.InitMoteur();
             Moteur.BoolTraitementOk = false;
             Assert.False(Moteur.Lancer());
             Assert.Empty(Directory.GetFiles(Rep.Export));

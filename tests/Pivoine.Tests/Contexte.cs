@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Configuration;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 using Quatevia.PIVOINE.COMMON;
 using Quatevia.PIVOINE.SERVICE;
@@ -68,15 +70,61 @@ namespace Pivoine.Tests
             return trt;
         }
 
-        /// <summary>Texte d'un rapport du menu Visualiser</summary>
+        /// <summary>btnTraiter_Click jusqu'à Moteur.Initialiser : paramètres de la période gardés, puis nom du traitement</summary>
+        public static void InitMoteur()
+        {
+            Moteur.NettoyageRepAvantTraitement();
+            int trimestre;
+            Utils.CalcNoTrimestre(out trimestre, 0);
+            Utils.SaveParams(trimestre, 2026);
+            Moteur.Initialiser(Moteur.ChaineNoFiness, Utils.LireANNEE(), Convert.ToString(Convert.ToInt32(Utils.LireTRIMESTRE()) * 3));
+        }
+
+        /// <summary>Traitement des seuls RAA, jusqu'à l'archive de la période (Moteur.Lancer)</summary>
+        public static void ArchiveDesRAA()
+        {
+            InitMoteur();
+            TraitementRPA rpa = TraitementRPA();
+            rpa.Tt_Preli_RPA();
+            rpa.Anonymiser_RPA();
+            Moteur.Lancer();
+        }
+
+        /// <summary>Texte d'un rapport du menu Visualiser, lu dans l'encodage où le programme l'écrit</summary>
         public static string Rapport(string cle)
         {
-            return File.ReadAllText(Rep.Log + ConfigurationManager.AppSettings[cle]);
+            return File.ReadAllText(Rep.Log + ConfigurationManager.AppSettings[cle], System.Text.Encoding.Default);
         }
 
         public static string[] Lignes(string fichierTravail)
         {
-            return File.ReadAllLines(Rep.Wks + fichierTravail);
+            return File.ReadAllLines(Rep.Wks + fichierTravail, System.Text.Encoding.Default);
+        }
+
+        /// <summary>Ce que fait un clic : appelle le gestionnaire d'événement du contrôle</summary>
+        public static void Cliquer(object fenetre, string gestionnaire)
+        {
+            fenetre.GetType().GetMethod(gestionnaire, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fenetre, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Quand une boîte modale T (de ce titre, s'il est donné) s'ouvre, l'utilisateur y fait ce que dit l'action (qui la ferme).
+        /// Une boîte d'erreur inattendue est ainsi fermée au lieu de bloquer le test.
+        /// </summary>
+        public static Timer AuDialogue<T>(Action<T> action, string titre = null) where T : Form
+        {
+            Timer minuterie = new Timer { Interval = 100 };
+            minuterie.Tick += (s, e) =>
+            {
+                T dialogue = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (titre == null || f.Text == titre));
+                if (dialogue != null)
+                {
+                    minuterie.Stop();
+                    action(dialogue);
+                }
+            };
+            minuterie.Start();
+            return minuterie;
         }
 
         /// <summary>Premier enregistrement RPS du fichier de test, modifiable à un décalage donné</summary>

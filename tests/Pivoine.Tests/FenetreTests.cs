@@ -38,6 +38,28 @@ namespace Pivoine.Tests
             return (T)objet.GetType().GetField(nom, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objet);
         }
 
+        /// <summary>Chemin que le gestionnaire de frmPivoine passe à xdg-open (remplacé par un script qui le note)</summary>
+        private static string OuvertParXdgOpen(string gestionnaire)
+        {
+            string bin = Directory.CreateDirectory(Path.Combine(Rep.Travail, "bin")).FullName;
+            string ouvert = Path.Combine(Rep.Travail, "ouvert.txt");
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + ouvert + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            string chemin = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + chemin);
+            using (Contexte.AuDialogue<Form>(boite => boite.Close()))
+            using (frmPivoine fenetre = new frmPivoine())
+            {
+                Contexte.Cliquer(fenetre, gestionnaire);
+            }
+            for (int i = 0; i < 50 && !File.Exists(ouvert); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Environment.SetEnvironmentVariable("PATH", chemin);
+            return File.ReadAllText(ouvert).Trim();
+        }
+
         [Fact]
         public void Au_premier_demarrage_la_fenetre_remplit_les_periodes_et_reprend_les_derniers_choix()
         {
@@ -76,25 +98,20 @@ namespace Pivoine.Tests
         public void Un_rapport_du_menu_Visualiser_s_ouvre_par_xdg_open()
         {
             Contexte.NouveauTravail();
-            string bin = Directory.CreateDirectory(Path.Combine(Rep.Travail, "bin")).FullName;
-            string ouvert = Path.Combine(Rep.Travail, "ouvert.txt");
-            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + ouvert + "\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
-            string chemin = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + chemin);
             PivoineManager.RapportPreliminaireRPS("rapport");
 
-            using (frmPivoine fenetre = new frmPivoine())
-            {
-                typeof(frmPivoine).GetMethod("mniRapportPreliminaireRPS_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fenetre, new object[] { null, EventArgs.Empty });
-            }
-            for (int i = 0; i < 50 && !File.Exists(ouvert); i++)
-            {
-                System.Threading.Thread.Sleep(100);
-            }
-            Environment.SetEnvironmentVariable("PATH", chemin);
+            Assert.Equal(Path.Combine(Rep.Travail, "Log", "RapportPreliminaireRPS.txt"), OuvertParXdgOpen("mniRapportPreliminaireRPS_Click"));
+        }
 
-            Assert.Equal(Path.Combine(Rep.Travail, "Log", "RapportPreliminaireRPS.txt"), File.ReadAllText(ouvert).Trim());
+        [Fact]
+        public void Le_manuel_livre_avec_le_programme_s_ouvre_par_xdg_open()
+        {
+            Contexte.NouveauTravail();
+
+            string manuel = OuvertParXdgOpen("manuelDutilisationToolStripMenuItem_Click");
+
+            Assert.Equal(Path.Combine(Contexte.Base, "doc", "pivoine.pdf"), manuel);
+            Assert.StartsWith("%PDF", File.ReadAllText(manuel));
         }
 
         [Fact]
@@ -122,16 +139,17 @@ namespace Pivoine.Tests
             trt.Tt_Preli_RPS();
             trt.Anonymiser_RPS();
 
-            foreach (dsCtls liste in new[] { trt.CtlsLog, new dsCtls() })
+            foreach (bool redemarrage in new[] { false, true })
             {
-                using (frmReportView vue = new frmReportView())
+                using (frmPivoine fenetre = new frmPivoine())
                 {
-                    vue.ModuleRapport = frmReportView.Module.Ctls;
-                    vue.RepertoireTravail = Rep.Travail;
-                    vue.TitreReport = "Contrôles par séquences CTLS";
-                    vue.DataSetXml = liste;
-                    vue.NomDataTable = "ERREUR";
-                    vue.Show();
+                    if (!redemarrage)
+                    {
+                        // la liste que frmPivoine.Traitement garde du traitement qui vient de finir
+                        typeof(frmPivoine).GetField("_CtlsLog", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fenetre, trt.CtlsLog);
+                    }
+                    Contexte.Cliquer(fenetre, "mniControleSequenceCTLS_Click");
+                    frmReportView vue = Application.OpenForms.OfType<frmReportView>().Single();
                     Application.DoEvents();
 
                     Assert.Equal(6, Champ<DataGridView>(vue, "dgvErreurs").Rows.Count);
@@ -151,10 +169,10 @@ namespace Pivoine.Tests
             {
                 options.RepAncien = Rep.Travail;
                 options.AfficheParamEPop = true;
-                options.RepTravail = nouveau;
-                options.RepSauvegarde = Path.Combine(nouveau, "sauvegardes");
-                options.DossierDepot = Path.Combine(nouveau, "depot");
-                options.Enregistrer();
+                Champ<TextBox>(options, "txtRepTravail").Text = nouveau;
+                Champ<TextBox>(options, "txtRepSauvegarde").Text = Path.Combine(nouveau, "sauvegardes");
+                Champ<TextBox>(options, "txtDossierDepot").Text = Path.Combine(nouveau, "depot");
+                Contexte.Cliquer(options, "btnOK_Click");
             }
 
             Assert.Equal(nouveau, Rep.Travail);
@@ -170,17 +188,62 @@ namespace Pivoine.Tests
         [Fact]
         public void La_boite_A_propos_montre_les_deux_signatures()
         {
-            using (APropos aPropos = new APropos())
+            Contexte.NouveauTravail();
+            string[] textes = null;
+            using (Contexte.AuDialogue<APropos>(aPropos =>
             {
-                aPropos.SignatureEPop = Basket.CalculateEpopSigning();
-                aPropos.SignaturePivoine = Moteur.ChaineSignatureVersion = Quatevia.Pmsi.Pivoine.Metier.Versionnalisation.SignatureApplication.CalcCtlVersion();
-                aPropos.Show();
-                Application.DoEvents();
-
-                string[] textes = aPropos.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).Select(c => c.Text).ToArray();
-                Assert.Contains(Basket.CalculateEpopSigning(), textes);
-                Assert.Contains(System.Configuration.ConfigurationManager.AppSettings["SIGNATURE"], textes);
+                textes = aPropos.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).Select(c => c.Text).ToArray();
                 aPropos.Close();
+            }))
+            using (frmPivoine fenetre = new frmPivoine())
+            {
+                Contexte.Cliquer(fenetre, "aProposToolStripMenuItem_Click");
+            }
+
+            Assert.Contains(Basket.CalculateEpopSigning(), textes);
+            Assert.Contains(System.Configuration.ConfigurationManager.AppSettings["SIGNATURE"], textes);
+        }
+
+        [Fact]
+        public void Envoi_e_PMSI_livre_l_archive_dans_le_dossier_saisi_au_premier_demarrage()
+        {
+            Contexte.NouveauTravail();
+            Contexte.ArchiveDesRAA();
+            ParametresRepertoire.Default.RepertoireTravail = Rep.Travail;
+            ParametresRepertoire.Default.RepertoireSauvegarde = Rep.Sauvegarde;
+            File.Delete(Path.Combine(Contexte.Base, EPOPClientConfiguration.NomFichier));
+            string depot = Path.Combine(Rep.Travail, "depot");
+            using (Contexte.AuDialogue<frmOptions>(options =>
+            {
+                Champ<TextBox>(options, "txtDossierDepot").Text = depot;
+                Contexte.Cliquer(options, "btnOK_Click");
+            }))
+            using (Contexte.AuDialogue<Form>(erreur => erreur.Close(), "Erreur"))
+            using (frmPivoine fenetre = new frmPivoine())
+            {
+                fenetre.Show();
+                Application.DoEvents();
+                Contexte.Cliquer(fenetre, "btnEnvoieEpmsi_Click");
+                fenetre.Close();
+            }
+
+            string archive = Moteur.ChaineRacineNomTraitement + ".rimp.zip";
+            Assert.Equal(File.ReadAllBytes(Rep.Export + archive), File.ReadAllBytes(Path.Combine(depot, archive)));
+        }
+
+        [Fact]
+        public void Fermer_ferme_la_fenetre()
+        {
+            Contexte.NouveauTravail();
+            new EPOPClientConfiguration { DossierDepot = Path.Combine(_donneesUtilisateur, "depot") }.SaveToFile();
+
+            using (frmPivoine fenetre = new frmPivoine())
+            {
+                fenetre.Show();
+                Application.DoEvents();
+                Contexte.Cliquer(fenetre, "btnFermer_Click");
+
+                Assert.False(fenetre.Visible);
             }
         }
 

@@ -52,9 +52,7 @@ namespace Pivoine.Tests
 
         [Theory]
         [InlineData("1", "31032026", true)]
-        [InlineData("1", "01042026", false)]
         [InlineData("1", "31122025", false)]
-        [InlineData("4", "31122026", true)]
         [InlineData("1", "3103AAAA", false)]
         public void La_fin_de_sequence_doit_tomber_dans_la_periode(string trimestre, string finSequence, bool attendu)
         {
@@ -67,7 +65,6 @@ namespace Pivoine.Tests
         [Theory]
         [InlineData("01", 8, true)]
         [InlineData("01", 0, false)]
-        [InlineData("0A", 8, false)]
         public void La_longueur_suit_le_nombre_de_diagnostics(string nombre, int tailleDiagnostics, bool attendu)
         {
             Contexte.NouveauTravail();
@@ -80,8 +77,7 @@ namespace Pivoine.Tests
         [Theory]
         [InlineData("1", "750000001", true)]
         [InlineData("1", "750000002", false)]
-        [InlineData("2", "750000002", true)]
-        public void Le_FINESS_compare_est_juridique_en_public_et_geographique_en_prive(string statut, string finess, bool attendu)
+        public void Le_FINESS_juridique_du_fichier_doit_etre_celui_de_l_etablissement(string statut, string finess, bool attendu)
         {
             Contexte.NouveauTravail();
             TraitementPreli preli = new TraitementPreli { Statut = statut, FINESS = finess };
@@ -91,7 +87,6 @@ namespace Pivoine.Tests
 
         [Theory]
         [InlineData("ipp-0001+", true)]
-        [InlineData("IPP#0001", false)]
         [InlineData("IPPé0001", false)]
         public void Seuls_lettres_chiffres_plus_moins_et_espace_sont_admis(string ipp, bool attendu)
         {

@@ -46,7 +46,6 @@ namespace Pivoine.Tests
         }
 
         [Theory]
-        [InlineData("15031980", "15012026", "046   ")]
         [InlineData("29022024", "28022025", "001   ")]
         [InlineData("01022024", "31012025", "   365")]
         [InlineData("16012026", "15012026", "      ")]

@@ -1,3 +1,5 @@
+// Remplaçant (stand-in) : la signature de MAGIC (ATIH) ne peut pas être eue ici ; un CRC32 en tient lieu.
+// Un ANO-HOSP écrit par le vrai MAGIC est donc refusé ligne par ligne.
 using System.Text;
 using ICSharpCode.SharpZipLib.Checksum;
 

@@ -21,15 +21,11 @@ namespace QUATEVIA.API.PP.UTILS
     {
         /// <param name="source">fichier à convertir</param>
         /// <param name="destination">fichier converti</param>
-        /// <param name="ecraser">remplacer le fichier converti s'il existe</param>
+        /// <param name="ecraser">remplacer le fichier converti s'il existe (les appelants le demandent toujours)</param>
         public RetCode any2ansi(string source, string destination, bool ecraser)
         {
             try
             {
-                if (!ecraser && File.Exists(destination))
-                {
-                    return RetCode.RESULT_ERREUR;
-                }
                 using (StreamReader sr = new StreamReader(source, Encoding.Default, true))
                 using (StreamWriter sw = new StreamWriter(destination, false, Encoding.Default))
                 {

@@ -1,3 +1,5 @@
+// calcidsej est un remplaçant (stand-in) : le calcul de l'identifiant de séjour de l'ATIH ne peut pas être eu ici ;
+// il est tiré ici de l'empreinte MD5 de l'IPP et de la date.
 using System;
 using System.IO;
 using System.Text;

@@ -1,3 +1,4 @@
+// Remplaçant (stand-in) : le contrôle d'intégrité de l'ATIH ne peut pas être eu ici ; une empreinte MD5 en tient lieu.
 using System.Text;
 using System.Security.Cryptography;
 

@@ -634,7 +634,7 @@ namespace Quatevia.PIVOINE.SERVICE
                     }
                     fichierSortieANO.WriteLine("{0}{1}{2}{3}{4}{5}{6}{7}{8}{9}{10}{11}{12}{13}{14}{15}",
                     chaineFINESS_EJ.PadRight(9), chaineFINESS_GEO.PadRight(9),
-                    ConfigurationManager.AppSettings["FORMATANO"] + curritem[6].ToString(),
+                    ConfigurationManager.AppSettings["FORMATANO"] + curritem[6].ToString().PadRight(3),
                     MoisAnDateEnt(curritem[1].ToString()), curritem[3].ToString().PadLeft(6, '0'),
                     idSej.Substring(5, 1), curritem[0].ToString().PadLeft(17, ' '),
                     idSej.Substring(0, 5).PadLeft(5), curritem[4].ToString().PadLeft(6, '0'),

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Reflection;
 using System.ComponentModel;
 using System.Windows.Forms;
 

@@ -101,27 +101,6 @@ namespace Quatevia.PIVOINE
             }
         }
 
-        /// <summary>Répertoire de travail saisi</summary>
-        public string RepTravail
-        {
-            get { return txtRepTravail.Text; }
-            set { txtRepTravail.Text = value; }
-        }
-
-        /// <summary>Répertoire de sauvegarde saisi</summary>
-        public string RepSauvegarde
-        {
-            get { return txtRepSauvegarde.Text; }
-            set { txtRepSauvegarde.Text = value; }
-        }
-
-        /// <summary>Dossier de dépôt e-PMSI saisi (pris en compte si AfficheParamEPop)</summary>
-        public string DossierDepot
-        {
-            get { return txtDossierDepot.Text; }
-            set { txtDossierDepot.Text = value; }
-        }
-
         #endregion
 
         #region Méthodes
@@ -356,7 +335,7 @@ namespace Quatevia.PIVOINE
         /// création des répertoires) et, s'il est affiché, le dossier de dépôt e-PMSI (epop.config).
         /// Lève une exception au message en français si une saisie manque.
         /// </summary>
-        public void Enregistrer()
+        private void Enregistrer()
         {
             string travail = txtRepTravail.Text.Trim();
             string sauvegarde = txtRepSauvegarde.Text.Trim();

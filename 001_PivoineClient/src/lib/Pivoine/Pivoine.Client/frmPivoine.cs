@@ -881,6 +881,7 @@ namespace Quatevia.PIVOINE
                     frmOptions f = new frmOptions();
                     f.AfficheParamEPop = true;
                     f.ShowDialog();
+                    this._configclientepop.LoadFromFile();
                 }
                 return true;
             }
@@ -1414,7 +1415,7 @@ namespace Quatevia.PIVOINE
 
                 if (File.Exists(Rep.Demarrage + "\\doc\\pivoine.pdf"))
                 {
-                    System.Diagnostics.Process.Start(Rep.Demarrage + "\\doc\\pivoine.pdf");
+                    OuvrirDocument(Path.Combine(Rep.Demarrage, "doc", "pivoine.pdf"));
                 }
                 else
                 {
@@ -1459,12 +1460,18 @@ namespace Quatevia.PIVOINE
         {
             if (File.Exists(Rep.Log + fic))
             {
-                System.Diagnostics.Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + Rep.Log + fic + "\"") : new ProcessStartInfo(Rep.Log + fic));
+                OuvrirDocument(Rep.Log + fic);
             }
             else
             {
                 MessageBox.Show(Message.RAPPORT_NON_GENERER, Message.INFO, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
+        }
+
+        /// <summary>Ouvre un document dans l'application associée (sous Unix : par xdg-open)</summary>
+        private static void OuvrirDocument(string fichier)
+        {
+            System.Diagnostics.Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + fichier + "\"") : new ProcessStartInfo(fichier));
         }
 
         private void RenseigneComboAnnee()

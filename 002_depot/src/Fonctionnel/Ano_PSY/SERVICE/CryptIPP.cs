@@ -1,3 +1,4 @@
+// Remplaçant (stand-in) : le codage de l'IPP de l'ATIH ne peut pas être eu ici ; une empreinte MD5 en tient lieu.
 using System.Text;
 using UtilPOP;
 
