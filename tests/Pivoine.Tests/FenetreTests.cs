@@ -95,6 +95,29 @@ namespace Pivoine.Tests
         }
 
         [Fact]
+        public void Un_fichier_du_dernier_traitement_deplace_n_arrete_pas_le_demarrage()
+        {
+            ParametresRepertoire.Default.RepertoireTravail = string.Empty;
+            ParametresRepertoire.Default.RepertoireSauvegarde = string.Empty;
+            Utils.RepTrav = Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/PIVOINE").FullName;
+            Utils.SaveParamsRPS(Path.Combine(Utils.RepTrav, "deplace.txt"));
+            string depot = Path.Combine(_donneesUtilisateur, "depot");
+            new EPOPClientConfiguration { DossierDepot = depot }.SaveToFile();
+
+            using (Contexte.AuDialogue<Form>(erreur => erreur.Close(), "PIVOINE - Erreur"))
+            using (Contexte.AuDialogue<Form>(echec => echec.Close(), "PIVOINE - Initialisation de l'application"))
+            using (frmPivoine fenetre = new frmPivoine())
+            {
+                fenetre.Show();
+                Application.DoEvents();
+
+                Assert.Equal(string.Empty, Champ<TextBox>(fenetre, "txtFichierRPS").Text);
+                Assert.Equal(depot, Champ<EPOPClientConfiguration>(fenetre, "_configclientepop").DossierDepot);
+                fenetre.Close();
+            }
+        }
+
+        [Fact]
         public void Un_rapport_du_menu_Visualiser_s_ouvre_par_xdg_open()
         {
             Contexte.NouveauTravail();

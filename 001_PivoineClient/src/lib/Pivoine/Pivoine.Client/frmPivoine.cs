@@ -975,6 +975,7 @@ namespace Quatevia.PIVOINE
 
                 if (!this.InitMoteur())
                 {
+                    base.Cursor = Cursors.Default;
                     return;
                 }
 
@@ -1218,7 +1219,10 @@ namespace Quatevia.PIVOINE
                         {
                             return;
                         }
-                        this.InitMoteur();
+                        if (!this.InitMoteur())
+                        {
+                            return;
+                        }
                     }
 
                     fbdExport.Description = "Enregistrement du fichier d'export, indiquez le dossier où sauvegarder l'archive";
@@ -1413,7 +1417,7 @@ namespace Quatevia.PIVOINE
             try
             {
 
-                if (File.Exists(Rep.Demarrage + "\\doc\\pivoine.pdf"))
+                if (File.Exists(Path.Combine(Rep.Demarrage, "doc", "pivoine.pdf")))
                 {
                     OuvrirDocument(Path.Combine(Rep.Demarrage, "doc", "pivoine.pdf"));
                 }
@@ -1562,13 +1566,31 @@ namespace Quatevia.PIVOINE
                 txtFichierRPA.Text = Utils.LireRPA();
                 if (txtFichierRPA.Text.Trim() != string.Empty)
                 {
-                    this.GetFINESS(txtFichierRPA.Text);
+                    try
+                    {
+                        this.GetFINESS(txtFichierRPA.Text);
+                    }
+                    catch (Exception exc)
+                    {
+                        // fichier du dernier traitement déplacé ou illisible : on le fait choisir à nouveau
+                        txtFichierRPA.Clear();
+                        MessageBox.Show(exc.Message, Message.ERREUR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                 }
 
                 txtFichierRPS.Text = Utils.LireRPS();
                 if (txtFichierRPS.Text.Trim() != string.Empty)
                 {
-                    this.GetFINESS(txtFichierRPS.Text);
+                    try
+                    {
+                        this.GetFINESS(txtFichierRPS.Text);
+                    }
+                    catch (Exception exc)
+                    {
+                        // fichier du dernier traitement déplacé ou illisible : on le fait choisir à nouveau
+                        txtFichierRPS.Clear();
+                        MessageBox.Show(exc.Message, Message.ERREUR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                 }
 
                 txtFichierHospPmsi.Text = Utils.LireHOSPPMSI();
