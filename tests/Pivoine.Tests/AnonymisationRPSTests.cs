@@ -77,6 +77,44 @@ namespace Pivoine.Tests
             Assert.Equal(new[] { "00000001|" + modificationsEtCode.Last() }, Encoding.UTF8.GetString(erreurs.ToArray()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
         }
 
+        [Fact]
+        public void Un_diagnostic_n_est_valide_que_s_il_est_un_code_entier_de_la_table()
+        {
+            Contexte.NouveauTravail();
+            CustomFunction cf = new CustomFunction();
+            string table = Rep.Ref + "\\cim10psy.tab";
+
+            Assert.True(cf.ExistDiag("F20   ", table));
+            Assert.False(cf.ExistDiag("F2", table));
+            Assert.False(cf.ExistDiag("", table));
+        }
+
+        [Fact]
+        public void Chaque_controle_garde_sa_propre_table_de_diagnostics()
+        {
+            Contexte.NouveauTravail();
+            string autre = Path.Combine(Rep.Travail, "autre.tab");
+            File.WriteAllText(autre, "X999  Autre code" + Environment.NewLine);
+            CustomFunction cim = new CustomFunction();
+            CustomFunction local = new CustomFunction();
+
+            Assert.True(cim.ExistDiag("F20   ", Rep.Ref + "\\cim10psy.tab"));
+            Assert.False(local.ExistDiag("F20   ", autre));
+            Assert.True(cim.ExistDiag("F20   ", Rep.Ref + "\\cim10psy.tab"));
+        }
+
+        [Fact]
+        public void Le_code_de_l_IPP_depend_de_la_cle_secrete_du_poste()
+        {
+            Contexte.NouveauTravail();
+            CryptIPP crypt = new CryptIPP();
+            string code = crypt.GetIPPCrypt("IPP0001".PadLeft(20));
+
+            Assert.Equal(code, crypt.GetIPPCrypt("IPP0001".PadLeft(20)));
+            Contexte.NouveauTravail();
+            Assert.NotEqual(code, crypt.GetIPPCrypt("IPP0001".PadLeft(20)));
+        }
+
         [Theory]
         [InlineData("15031980", "05012026", "046   ")]
         [InlineData("01122025", "15012026", "   045")]

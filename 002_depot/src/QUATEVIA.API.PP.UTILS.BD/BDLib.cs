@@ -13,7 +13,7 @@ namespace QUATEVIA.API.PP.UTILS.BD
     public class BDLib
     {
         #region Construction - Destruction
-        private static string sConnectionBase;
+        private string sConnectionBase;
 
         /// <summary>
         /// Chaine de connexion de la base de données
@@ -164,7 +164,7 @@ namespace QUATEVIA.API.PP.UTILS.BD
                         break;
                     case 2: // SQLServer
                         sReqImport = "SELECT * INTO " + sNomTable + " FROM OPENROWSET('Microsoft.Jet.OLEDB.4.0','Text;Database="
-                                   + oFileInfo.DirectoryName + ";','SELECT * FROM " + sNomFichier + "')";
+                                   + oFileInfo.DirectoryName + ";','SELECT * FROM " + oFileInfo.Name + "')";
                         break;
                 }
 

@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using UtilPOP;
 
 namespace Quatevia.PIVOINE.COMMON
@@ -76,6 +77,25 @@ namespace Quatevia.PIVOINE.COMMON
         public static string LireRPA() { return Lire("RPA"); }
         public static string LireANOHOSP() { return Lire("ANOHOSP"); }
         public static string LireHOSPPMSI() { return Lire("HOSPPMSI"); }
+
+        /// <summary>
+        /// Clé secrète du codage de l'IPP, tirée au hasard à la première lecture puis gardée avec les paramètres
+        /// </summary>
+        public static byte[] LireCleIPP()
+        {
+            string cle = Lire("CLE_IPP");
+            if (cle == string.Empty)
+            {
+                byte[] octets = new byte[32];
+                using (RandomNumberGenerator alea = RandomNumberGenerator.Create())
+                {
+                    alea.GetBytes(octets);
+                }
+                cle = Convert.ToBase64String(octets);
+                Ecrire("CLE_IPP", cle);
+            }
+            return Convert.FromBase64String(cle);
+        }
 
         private static Dictionary<string, string> LireTout()
         {

@@ -119,7 +119,7 @@ namespace Quatevia.PIVOINE.SERVICE
 
 	            // -- récupération du code géo associé au code postal
 	            //    recherche binaire dans tabbin.loc
-                fTabBin = new FileStream(TabBin, FileMode.Open);
+                fTabBin = new FileStream(TabBin, FileMode.Open, FileAccess.Read, FileShare.Read);
                 binTabBin = new BinaryReader( fTabBin, Encoding.Default ); // On Lit le fichier avec encodage par defaut = ISO 8859-1, meme que tabbin.loc
 
                 try

@@ -307,6 +307,10 @@ namespace Quatevia.PIVOINE.SERVICE
                 {
                     streamFichierSansCleAvecIdDansBase.Close();
                 }
+                if (streamFichierSansCle != null)
+                {
+                    streamFichierSansCle.Close();
+                }
             }
         }
 
@@ -453,6 +457,7 @@ namespace Quatevia.PIVOINE.SERVICE
                 if (!_base.InsertionParFichierParFormat(Requete.INSERT_HOSP_PMSI,
                     fichierHospPMSIaMAJ, lst))
                 {
+                    fichierHospPMSIaMAJ.Close();
                     throw new Exception("Problème insertion hosp-pmsi");
                 }
                 fichierHospPMSIaMAJ.Close();

@@ -1058,12 +1058,15 @@ namespace Quatevia.PIVOINE.SERVICE
                 throw new FileNotFoundException();
             }
 
-            StreamReader sr = new StreamReader(FileToProcess, Encoding.Default);
-            StreamWriter swOk = new StreamWriter(ResultFile, false, Encoding.Default);
-            StreamWriter swErr = new StreamWriter(ErrorFile, false, Encoding.Default);
+            StreamReader sr = null;
+            StreamWriter swOk = null;
+            StreamWriter swErr = null;
 
             try
             {
+                sr = new StreamReader(FileToProcess, Encoding.Default);
+                swOk = new StreamWriter(ResultFile, false, Encoding.Default);
+                swErr = new StreamWriter(ErrorFile, false, Encoding.Default);
                 while ((sLigne = sr.ReadLine()) != null)
                 {
                     NbLu += 1;
@@ -1088,9 +1091,9 @@ namespace Quatevia.PIVOINE.SERVICE
             }
             finally
             {
-                swErr.Close();
-                swOk.Close();
-                sr.Close();
+                if (swErr != null) swErr.Close();
+                if (swOk != null) swOk.Close();
+                if (sr != null) sr.Close();
             }
         }
     }

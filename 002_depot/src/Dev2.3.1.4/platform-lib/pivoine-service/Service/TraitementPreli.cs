@@ -70,7 +70,7 @@ namespace Quatevia.PIVOINE.SERVICE
         /// </summary>
         public void ControlePreliminaires_RPS()
         {
-            nbErrLg = nbErrCarIll = nbErrFormatInconnu = nbErrFINESS = nbErrHP = nbErrNumSej = 0;
+            nbErrLg = nbErrCarIll = nbErrFormatInconnu = nbErrFINESS = nbErrHP = nbErrNumSej = nbErrNumSejVide = 0;
 
             List<string> lstNoSejErr = null;
             TempFileCollection tf = new TempFileCollection();
@@ -149,6 +149,7 @@ namespace Quatevia.PIVOINE.SERVICE
             {
                 tf.Delete();
                 if (writeOutputFile != null) writeOutputFile.Close();
+                rejectOutputFile.Close();
             }
 
             return;

@@ -56,7 +56,7 @@ namespace Quatevia.PIVOINE.SERVICE
 		#endregion
 
 		// Var prises dans le fichier de ref CIMREF.TXT pour eviter de tout replacer à chaque itération
-		private static string lof_diag_ref=string.Empty;
+		private System.Collections.Generic.HashSet<string> lof_diag_ref = new System.Collections.Generic.HashSet<string>();
 		
 		#region <Codes Diagnostiques et Actes>
 
@@ -167,7 +167,7 @@ namespace Quatevia.PIVOINE.SERVICE
 					InitRefDiagRef(table_ref);
 				}
 				
-				return lof_diag_ref.Contains(sCode);
+				return lof_diag_ref.Contains(sCode.Trim());
 			}
 			catch
 			{
@@ -180,16 +180,16 @@ namespace Quatevia.PIVOINE.SERVICE
 			System.IO.StreamReader sr = null;
 
 			//On lit le fichier de référence
-			System.Text.StringBuilder sb = new System.Text.StringBuilder(); 
+			System.Collections.Generic.HashSet<string> codes = new System.Collections.Generic.HashSet<string>();
 			try
 			{
 				string Record=string.Empty;
 				sr = new System.IO.StreamReader(nomficref, System.Text.Encoding.Default);
 				while((Record = sr.ReadLine())!=null) 
 				{
-					sb.AppendLine(Record);
+					codes.Add(Record.Split(' ')[0]);
 				}
-				lof_diag_ref = sb.ToString(); 
+				lof_diag_ref = codes;
 				DejaInit = true;
 			}
 

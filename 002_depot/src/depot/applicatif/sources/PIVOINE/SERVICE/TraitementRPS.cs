@@ -139,8 +139,8 @@ namespace Quatevia.PIVOINE.SERVICE
 
 				//preliminaire
 				preli.ControlePreliminaires_RPS();
-                Pmsi.Pivoine.Metier.Moteur.NB_RPS_ERRFORMAT = preli.NB_RPS_ERRFORMAT;
-                Pmsi.Pivoine.Metier.Moteur.NB_RPS_HORSPERIODE = preli.NB_RPS_HORSPERIODE;
+                Pmsi.Pivoine.Metier.Moteur.NB_RPS_ERRFORMAT = _nbRPSErr = preli.NB_RPS_ERRFORMAT;
+                Pmsi.Pivoine.Metier.Moteur.NB_RPS_HORSPERIODE = _nbRPSHP = preli.NB_RPS_HORSPERIODE;
 
 			}
 			catch (Exception ex)
