@@ -201,8 +201,6 @@ namespace Quatevia.PIVOINE.SERVICE
                 PivoineManager.RapportChainageSejour(Log.RCS_P2_RAPPORT_CHAINAGE_SEJOUR);
                 fichieranohosp = @temp + @"\anohosp.ok.txt";
                 File.Delete(fichieranohosp);
-                streamFichierSansCle = new StreamWriter(fichieranohosp, false, System.Text.Encoding.Default);
-                streamFichierANO = new StreamReader(this.AnoHosp_File, System.Text.Encoding.Default);
 
                 string lignefichier = String.Empty;
 
@@ -213,6 +211,8 @@ namespace Quatevia.PIVOINE.SERVICE
 
                 try
                 {
+                    streamFichierSansCle = new StreamWriter(fichieranohosp, false, System.Text.Encoding.Default);
+                    streamFichierANO = new StreamReader(this.AnoHosp_File, System.Text.Encoding.Default);
                     while ((lignefichier = streamFichierANO.ReadLine()) != null)
                     {
                         ilus += 1;
@@ -306,10 +306,6 @@ namespace Quatevia.PIVOINE.SERVICE
                 if (streamFichierSansCleAvecIdDansBase != null)
                 {
                     streamFichierSansCleAvecIdDansBase.Close();
-                }
-                if (streamFichierSansCle != null)
-                {
-                    streamFichierSansCle.Close();
                 }
             }
         }

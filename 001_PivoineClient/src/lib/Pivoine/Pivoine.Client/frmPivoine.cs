@@ -1566,31 +1566,13 @@ namespace Quatevia.PIVOINE
                 txtFichierRPA.Text = Utils.LireRPA();
                 if (txtFichierRPA.Text.Trim() != string.Empty)
                 {
-                    try
-                    {
-                        this.GetFINESS(txtFichierRPA.Text);
-                    }
-                    catch (Exception exc)
-                    {
-                        // fichier du dernier traitement déplacé ou illisible : on le fait choisir à nouveau
-                        txtFichierRPA.Clear();
-                        MessageBox.Show(exc.Message, Message.ERREUR, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    }
+                    this.ReprendreFichier(txtFichierRPA);
                 }
 
                 txtFichierRPS.Text = Utils.LireRPS();
                 if (txtFichierRPS.Text.Trim() != string.Empty)
                 {
-                    try
-                    {
-                        this.GetFINESS(txtFichierRPS.Text);
-                    }
-                    catch (Exception exc)
-                    {
-                        // fichier du dernier traitement déplacé ou illisible : on le fait choisir à nouveau
-                        txtFichierRPS.Clear();
-                        MessageBox.Show(exc.Message, Message.ERREUR, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    }
+                    this.ReprendreFichier(txtFichierRPS);
                 }
 
                 txtFichierHospPmsi.Text = Utils.LireHOSPPMSI();
@@ -1618,6 +1600,22 @@ namespace Quatevia.PIVOINE
             {
                 this.Text = Application.ProductName + " " + Application.ProductVersion + "  [" + Moteur.ChaineNoFiness + "]";
                 txtFINESS.Text = Moteur.ChaineNoFiness;
+            }
+        }
+
+        /// <summary>
+        /// FINESS du fichier du dernier traitement ; s'il a été déplacé ou est illisible, on le fait choisir à nouveau
+        /// </summary>
+        private void ReprendreFichier(TextBox txtFichier)
+        {
+            try
+            {
+                this.GetFINESS(txtFichier.Text);
+            }
+            catch (Exception exc)
+            {
+                txtFichier.Clear();
+                MessageBox.Show(exc.Message, Message.ERREUR, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
