@@ -156,13 +156,13 @@ namespace Quatevia.PIVOINE.SERVICE
                         int arr = Convert.ToInt32(sCP.Substring(3, 2));
                         int idx2 = 0;
                         bCPOK = !(byteFileIndex[idx2] == arr);
-                        while (bCPOK && idx2 < (iEnd1 - iBegin1) * 4)
+                        while (bCPOK && idx2 < (iEnd1 - iBegin1) * iLenUtil)
                         {
-                            idx2 = idx2 + 4;
-                            if (idx2 < (iEnd1 - iBegin1) * 4)
+                            idx2 = idx2 + iLenUtil;
+                            if (idx2 < (iEnd1 - iBegin1) * iLenUtil)
                                 bCPOK = !(byteFileIndex[idx2] == arr);
                         }
-                        if (idx2 < (iEnd1 - iBegin1) * 4)
+                        if (idx2 < (iEnd1 - iBegin1) * iLenUtil)
                         {
                             long lCodeGeo = (byteFileIndex[idx2 + 1] * 256 * 256 + byteFileIndex[idx2 + 2] * 256) + byteFileIndex[idx2 + 3];
                             CP2GEO = recodeg(lCodeGeo);

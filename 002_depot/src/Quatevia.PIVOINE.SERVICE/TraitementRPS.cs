@@ -160,7 +160,7 @@ namespace Quatevia.PIVOINE.SERVICE
 
             try
             {
-                string hosp_pmsi = Pmsi.Pivoine.Metier.Rep.Wks + "hosp_pmsi.autogen.txt";
+                string hosp_pmsi = Pmsi.Pivoine.Metier.Rep.Wks + Cst.Fichiers.hospPmsiAutogen;
                 System.IO.File.Delete(hosp_pmsi);
                 //read file
                 sr = new StreamReader(_rps_tt, System.Text.Encoding.Default);
