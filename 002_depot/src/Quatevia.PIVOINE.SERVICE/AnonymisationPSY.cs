@@ -1269,9 +1269,7 @@ namespace Quatevia.PIVOINE.SERVICE
                 dsCtla.ERREURRow erreur = this._CtlaLog.ERREUR.NewERREURRow();
                 string codeErreur = param[1].ToString();
 
-                object o = _base.SelectionScalar(string.Format(Requete.SELECT_RPA_IPP_NOBS, param[0]));
-
-                erreur.Ipp = o.ToString();
+                erreur.Ipp = _base.SelectionScalar(string.Format(Requete.SELECT_RPA_IPP_NOBS, param[0])).ToString();
 
                 object obj = _base.SelectionScalar(string.Format(Requete.SELECT_RPA_DATACT_NOBS, param[0]));
                 try
@@ -2152,9 +2150,7 @@ namespace Quatevia.PIVOINE.SERVICE
             CryptIPP oCryptIPP = new CryptIPP();
             try
             {
-                string ipp = "";
-                ipp = obj.Ipp;
-                return oCryptIPP.GetIPPCrypt(ipp.PadLeft(20)).Substring(0, 16);
+                return oCryptIPP.GetIPPCrypt(obj.Ipp.PadLeft(20)).Substring(0, 16);
 
             }
             catch (Exception ex)
@@ -2167,9 +2163,7 @@ namespace Quatevia.PIVOINE.SERVICE
             CryptIPP oCryptIPP = new CryptIPP();
             try
             {
-                string ipp = "";
-                ipp = obj.Ipp;
-                return oCryptIPP.GetIPPCrypt(ipp.PadLeft(20)).Substring(0, 16);
+                return oCryptIPP.GetIPPCrypt(obj.Ipp.PadLeft(20)).Substring(0, 16);
 
             }
             catch (Exception ex)

@@ -167,9 +167,7 @@ namespace Quatevia.PIVOINE.SERVICE
 
         private Boolean VerifCRC(string buf)
         {
-            Boolean vR;
-            vR = ((buf.Length == 163 || buf.Length == 186) && QUATEVIA.API.PP.COMMUN.MAGIC.MagicSign.MagicSign_8(buf.Substring(16)) == buf.Substring(8, 8));
-            return vR;
+            return ((buf.Length == 163 || buf.Length == 186) && QUATEVIA.API.PP.COMMUN.MAGIC.MagicSign.MagicSign_8(buf.Substring(16)) == buf.Substring(8, 8));
         }
 
         private Boolean VerifAnoHosp(string anohosp)
@@ -484,8 +482,7 @@ namespace Quatevia.PIVOINE.SERVICE
             {
                 DateTime dtDate = DateTime.Parse(datent);
 
-                int i = dtDate.Month;
-                sMoisAnDateEnt = i.ToString().PadLeft(2, '0') + dtDate.Year.ToString().PadLeft(4, '0');
+                sMoisAnDateEnt = dtDate.Month.ToString().PadLeft(2, '0') + dtDate.Year.ToString().PadLeft(4, '0');
             }
             catch
             {
@@ -497,11 +494,9 @@ namespace Quatevia.PIVOINE.SERVICE
 
         private String RetourneIDSejCR(string IPP, DateTime DateRef)
         {
-            string sIDSejCR = String.Empty;
             try
             {
-                sIDSejCR = Utils.calcidsej(IPP, DateRef);
-                return sIDSejCR.ToString().PadLeft(6).Substring(0, 6);
+                return Utils.calcidsej(IPP, DateRef).PadLeft(6).Substring(0, 6);
             }
             catch (Exception ex)
             {
@@ -618,10 +613,9 @@ namespace Quatevia.PIVOINE.SERVICE
 
                     DateTime dteent = Convert.ToDateTime(curritem[1]);
                     DateTime dtesor = Convert.ToDateTime(curritem[2]);
-                    DateTime ndt = new DateTime();
                     string sEntreeT = dteent.Day.ToString().PadLeft(2, '0') + dteent.Month.ToString().PadLeft(2, '0') + dteent.Year.ToString().PadLeft(4, '0');
                     string sSortieT = String.Empty;
-                    if (dtesor == ndt)
+                    if (dtesor == default(DateTime))
                     {
                         sSortieT = "        ";
                     }

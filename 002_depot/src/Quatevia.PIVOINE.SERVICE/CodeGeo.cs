@@ -144,8 +144,8 @@ namespace Quatevia.PIVOINE.SERVICE
                     int iPosInFileIndex = (iBeginIndex - 1) * iLenIndex + iPosOrigIndex;
                     fTabBin.Seek(iPosInFileIndex, SeekOrigin.Begin);
 
-                    int iBegin1 = Convert.ToInt32(binTabBin.ReadByte()*256 + binTabBin.ReadByte());
-                    int iEnd1 = Convert.ToInt32(binTabBin.ReadByte() * 256 + binTabBin.ReadByte());
+                    int iBegin1 = binTabBin.ReadByte()*256 + binTabBin.ReadByte();
+                    int iEnd1 = binTabBin.ReadByte() * 256 + binTabBin.ReadByte();
 		
                     if (iEnd1 - iBegin1 != 0 )
                     {

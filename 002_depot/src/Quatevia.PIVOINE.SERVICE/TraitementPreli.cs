@@ -378,8 +378,8 @@ namespace Quatevia.PIVOINE.SERVICE
                 else
                     trim = Convert.ToInt32(Trimestre);
 
-                dateDeb = Convert.ToInt64(Annee.ToString() + sdeb);
-                dateFin = Convert.ToInt64(Annee.ToString() + strFin[trim - 1]);
+                dateDeb = Convert.ToInt64(Annee + sdeb);
+                dateFin = Convert.ToInt64(Annee + strFin[trim - 1]);
 
                 //Récupération de la date de sortie du RPS
                 RPSdtSortie = Convert.ToInt64(String2Control.Substring(120, 4).Trim() + String2Control.Substring(118, 2).Trim() + String2Control.Substring(116, 2).Trim());
@@ -423,8 +423,8 @@ namespace Quatevia.PIVOINE.SERVICE
                 else
                     trim = Convert.ToInt32(Trimestre);
 
-                dateDeb = Convert.ToInt64(Annee.ToString() + sdeb);
-                dateFin = Convert.ToInt64(Annee.ToString() + strFin[trim - 1]);
+                dateDeb = Convert.ToInt64(Annee + sdeb);
+                dateFin = Convert.ToInt64(Annee + strFin[trim - 1]);
 
                 //Récupération de la date de l'enregistrement
                 RPSdtSortie = Convert.ToInt64(String2Control.Substring(71, 4).Trim() + String2Control.Substring(69, 2).Trim() + String2Control.Substring(67, 2).Trim());
