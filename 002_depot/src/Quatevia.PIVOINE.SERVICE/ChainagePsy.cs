@@ -641,13 +641,13 @@ namespace Quatevia.PIVOINE.SERVICE
                     curritem[5].ToString().Substring(116, 10).PadRight(10, ' ')
                     );
 
-                    string falc = curritem[3].ToString().Substring(0, 1);
+                    string codeRetour = curritem[3].ToString().Substring(0, 1);
                     dsAno.ERREURRow typeerreur;
-                    if (falc != "0")
+                    if (codeRetour != "0")
                     {
                         typeerreur = _dsAno.ERREUR.NewERREURRow();
                         typeerreur.NumSejour = numSejCourant;
-                        switch (falc)
+                        switch (codeRetour)
                         {
                             case "1":
                                 typeerreur.LibCodeRetour = Message.CODE_RETOUR_11;
@@ -673,12 +673,12 @@ namespace Quatevia.PIVOINE.SERVICE
                         _dsAno.ERREUR.Rows.Add(typeerreur);
                     }
 
-                    falc = curritem[3].ToString().Substring(1, 1);
-                    if (falc != "0")
+                    codeRetour = curritem[3].ToString().Substring(1, 1);
+                    if (codeRetour != "0")
                     {
                         typeerreur = _dsAno.ERREUR.NewERREURRow();
                         typeerreur.NumSejour = numSejCourant;
-                        switch (falc)
+                        switch (codeRetour)
                         {
                             case "1":
                                 typeerreur.LibCodeRetour = Message.CODE_RETOUR_21;
@@ -699,12 +699,12 @@ namespace Quatevia.PIVOINE.SERVICE
                         _dsAno.ERREUR.Rows.Add(typeerreur);
                     }
 
-                    falc = curritem[3].ToString().Substring(2, 1);
-                    if (falc != "0")
+                    codeRetour = curritem[3].ToString().Substring(2, 1);
+                    if (codeRetour != "0")
                     {
                         typeerreur = _dsAno.ERREUR.NewERREURRow();
                         typeerreur.NumSejour = numSejCourant;
-                        switch (falc)
+                        switch (codeRetour)
                         {
                             case "1":
                                 typeerreur.LibCodeRetour = Message.CODE_RETOUR_31;
@@ -725,12 +725,12 @@ namespace Quatevia.PIVOINE.SERVICE
                         _dsAno.ERREUR.Rows.Add(typeerreur);
                     }
 
-                    falc = curritem[3].ToString().Substring(3, 1);
-                    if (falc != "0")
+                    codeRetour = curritem[3].ToString().Substring(3, 1);
+                    if (codeRetour != "0")
                     {
                         typeerreur = _dsAno.ERREUR.NewERREURRow();
                         typeerreur.NumSejour = numSejCourant;
-                        switch (falc)
+                        switch (codeRetour)
                         {
                             case "1":
                                 typeerreur.LibCodeRetour = Message.CODE_RETOUR_41;
@@ -746,12 +746,12 @@ namespace Quatevia.PIVOINE.SERVICE
                         _dsAno.ERREUR.Rows.Add(typeerreur);
                     }
 
-                    falc = curritem[3].ToString().Substring(4, 1);
-                    if (falc != "0")
+                    codeRetour = curritem[3].ToString().Substring(4, 1);
+                    if (codeRetour != "0")
                     {
                         typeerreur = _dsAno.ERREUR.NewERREURRow();
                         typeerreur.NumSejour = numSejCourant;
-                        switch (falc)
+                        switch (codeRetour)
                         {
                             case "1":
                                 typeerreur.LibCodeRetour = Message.CODE_RETOUR_51;
@@ -777,12 +777,12 @@ namespace Quatevia.PIVOINE.SERVICE
                         _dsAno.ERREUR.Rows.Add(typeerreur);
                     }
 
-                    falc = curritem[3].ToString().Substring(5, 1);
-                    if (falc != "0")
+                    codeRetour = curritem[3].ToString().Substring(5, 1);
+                    if (codeRetour != "0")
                     {
                         typeerreur = _dsAno.ERREUR.NewERREURRow();
                         typeerreur.NumSejour = numSejCourant;
-                        switch (falc)
+                        switch (codeRetour)
                         {
                             case "1":
                                 typeerreur.LibCodeRetour = Message.CODE_RETOUR_61;

@@ -411,7 +411,7 @@ namespace Quatevia.PIVOINE.SERVICE
             long dateDeb;
             int trim;
             long dateFin;
-            long RPSdtSortie;
+            long dateActe;
 
             dateDeb = 0;
             dateFin = 0;
@@ -427,9 +427,9 @@ namespace Quatevia.PIVOINE.SERVICE
                 dateFin = Convert.ToInt64(Annee + strFin[trim - 1]);
 
                 //Récupération de la date de l'enregistrement
-                RPSdtSortie = Convert.ToInt64(String2Control.Substring(71, 4).Trim() + String2Control.Substring(69, 2).Trim() + String2Control.Substring(67, 2).Trim());
+                dateActe = Convert.ToInt64(String2Control.Substring(71, 4).Trim() + String2Control.Substring(69, 2).Trim() + String2Control.Substring(67, 2).Trim());
 
-                result = RPSdtSortie >= dateDeb && RPSdtSortie <= dateFin;
+                result = dateActe >= dateDeb && dateActe <= dateFin;
 
                 if (!result)
                 {
